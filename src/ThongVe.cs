@@ -67,7 +67,7 @@ namespace MSRCPSP
                 if (II % bkc == 0)
                 {
                     sum /= bkc;
-                    x = Sx + (II) % bkc;
+                    x = Sx + (II / bkc) * (width - Sx) / t;
                     y = bm - sum / MpH;
                     g.DrawLine(new Pen(Color.Red), new Point(x1, y1), new Point(x, y));
                     x1 = x;

@@ -144,6 +144,7 @@ namespace MSRCPSP
             for (int p = 0; p < pop_size; p++)
             {
                 makespanSolution = population[p];
+                getMakespanIndividual(makespanSolution);
                 for (int iter = 0; iter < max_iter; iter++)
                     New_FindAndMove();
 
@@ -585,6 +586,7 @@ namespace MSRCPSP
                 lstdothi.Add(mp_current);
                 if (bNewMakespan)
                 {
+                    getMakespanIndividual(makespanSolution);
                     sSchedureResourceTasks = SchedureResourceTasks();
                     msg = "\t " + makespan + " - " + k.ToString("N0");
                     sMakespanChange += makespan + "@" + k.ToString("N0") + "\t";
@@ -1637,6 +1639,7 @@ namespace MSRCPSP
                 lstdothi.Add(mp_current);
                 if (bNewMakespan)
                 {
+                    Dynamic_getMakespanIndividual(makespanSolution);
                     sSchedureResourceTasks = SchedureResourceTasks();
                     msg = "\t " + makespan + " - " + k.ToString("N0");
                     sMakespanChange += makespan + "@" + k.ToString("N0") + "\t";
@@ -1687,7 +1690,6 @@ namespace MSRCPSP
 
             List<int>[] newnest;
             Random rnd = new Random();
-            fmain.writeOutput("\n\t1st makespan: " + makespan + "\t", false, false);
             sMakespanChange = "";
 
             for (sorted_ndx = 0; sorted_ndx < population.Length; sorted_ndx++)
@@ -1699,6 +1701,9 @@ namespace MSRCPSP
                     makespanSolution = population[sorted_ndx];
                 }
             }
+            fmain.writeOutput("\n\t1st makespan: " + makespan + "\t", false, false);
+            Dynamic_getMakespanIndividual(makespanSolution);
+            sSchedureResourceTasks = SchedureResourceTasks();
 
             for (k = 0; k < max_epoch; k++)
             {

@@ -1,0 +1,74 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MSRCPSP.Tests
+{
+    public class CheckWindowTests
+    {
+        static frmCheck1Cathe OpenCheckWindow(string instance)
+        {
+            MainWindowTests.Click(MainWindowTests.OpenLoaded(instance), "cmdCheck");
+            return Application.OpenForms.OfType<frmCheck1Cathe>().Single();
+        }
+
+        static frmCheck1Cathe CheckOnSmall(string cathe)
+        {
+            frmCheck1Cathe f = OpenCheckWindow("small.def");
+            f.Controls["txtCathe"].Text = cathe;
+            MainWindowTests.Click(f, "cmdCheck");
+            return f;
+        }
+
+        [Fact]
+        public void CheckSchedulesAnIndividualAfterItsPredecessorAndFindsTheGap()
+        {
+            try
+            {
+                frmCheck1Cathe f = CheckOnSmall("0 0 1 1");
+
+                string o = MainWindowTests.Output(f);
+                Assert.Contains("Makespan: 12 - R:2", o);
+                Assert.Contains("Resource 2:\n\t3 - Q2.1 |0 |2 |2\n\t4 - Q1.1 |8 |5 |12", o);
+                Assert.Contains("R2\t vitri 2 : 5", o);
+            }
+            finally { MainWindowTests.CloseAll(); }
+        }
+
+        [Fact]
+        public void DefaultSchedulesTheBuiltInIndividual()
+        {
+            try
+            {
+                frmCheck1Cathe f = OpenCheckWindow("sample.def");
+                MainWindowTests.Click(f, "cmdDefault");
+
+                string o = MainWindowTests.Output(f);
+                Assert.Contains("Resource 2:\n\t1 - Q1.2 |0 |37 |37\n", o);
+                Assert.Equal(100, Regex.Matches(o, @"\n\t\d+ - ").Count);
+            }
+            finally { MainWindowTests.CloseAll(); }
+        }
+
+        [Fact]
+        public void ChartMoveIsWrittenBackToTheCheckWindow()
+        {
+            try
+            {
+                frmCheck1Cathe f = CheckOnSmall("0 0 1 1");
+                MainWindowTests.Click(f, "cmdVe");
+                frmVe chart = Application.OpenForms.OfType<frmVe>().Single();
+                chart.Controls["txtridx"].Text = "2";
+                MainWindowTests.Click(chart, "cmdMoveLest");
+                MainWindowTests.Click(chart, "cmdWrite");
+
+                Assert.Equal("0 0 1 0", f.Controls["txtCathe"].Text);
+                string o = MainWindowTests.Output(f);
+                Assert.Contains("Makespan: 12 - R:1", o);
+                Assert.Contains("Resource 1:\n\t1 - Q1.1 |0 |4 |4\n\t2 - Q1.2 |5 |3 |7\n\t4 - Q1.1 |8 |5 |12", o);
+            }
+            finally { MainWindowTests.CloseAll(); }
+        }
+    }
+}

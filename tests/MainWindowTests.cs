@@ -1,0 +1,131 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MSRCPSP.Tests
+{
+    public class MainWindowTests
+    {
+        internal static frmMainRCPSP OpenLoaded(string instance)
+        {
+            frmMainRCPSP f = new frmMainRCPSP();
+            f.Show();
+            f.Controls["txtFile"].Text = LoadTests.DataFile(instance);
+            Click(f, "cmdLoad");
+            return f;
+        }
+
+        internal static void Click(Form f, string name)
+        {
+            ((Button)f.Controls[name]).PerformClick();
+        }
+
+        internal static string Output(Form f)
+        {
+            return f.Controls["rtbOutput"].Text;
+        }
+
+        internal static void CloseAll()
+        {
+            foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
+                f.Close();
+        }
+
+        [Fact]
+        public void StartOpensTheMainWindow()
+        {
+            Form shown = null;
+            EventHandler idle = null;
+            idle = (s, e) => { Application.Idle -= idle; shown = Form.ActiveForm ?? Application.OpenForms[0]; shown.Close(); };
+            Application.Idle += idle;
+
+            typeof(frmMainRCPSP).Assembly.EntryPoint.Invoke(null, null);
+
+            Assert.IsType<frmMainRCPSP>(shown);
+        }
+
+        [Theory]
+        [InlineData("cmdCSM")]
+        [InlineData("cmdCSMCaiTien")]
+        [InlineData("cmdGA")]
+        public void RunWritesTheBestMakespanAndItsSchedule(string button)
+        {
+            frmMainRCPSP f = OpenLoaded("sample.def");
+            try
+            {
+                Assert.StartsWith("Tasks: 100\tResources: 5", Output(f));
+                f.Controls["txtSothehe"].Text = "30";
+                Click(f, button);
+
+                string o = Output(f);
+                int first = int.Parse(Regex.Match(o, @"1st makespan: (\d+)").Groups[1].Value);
+                int best = int.Parse(Regex.Match(o, @"Best makespan: (\d+)").Groups[1].Value);
+                int[] ends = Regex.Matches(o.Substring(o.IndexOf("Best makespan")), @"\n\t\d+ - Q\d\.\d \|\d+ \|\d+ \|(\d+)")
+                    .Cast<Match>().Select(m => int.Parse(m.Groups[1].Value)).ToArray();
+                Assert.Equal(100, ends.Length);
+                Assert.Equal(best, ends.Max());
+                Assert.True(best <= first);
+            }
+            finally { CloseAll(); }
+        }
+
+        [Fact]
+        public void PreProcessingLeavesACheckedMakespan()
+        {
+            Schedule sch = new Schedule(LoadTests.Load("sample.def"));
+            sch.RandomInitPopulation(5, true);
+
+            Assert.NotEqual(10000000, sch.makespan);
+            Assert.Equal(sch.makespan, sch.getMakespanIndividual(sch.makespanSolution));
+        }
+
+        [Fact]
+        public void PopulationWritesEachIndividualAndItsFitness()
+        {
+            frmMainRCPSP f = OpenLoaded("sample.def");
+            try
+            {
+                f.Controls["txtPopSize"].Text = "6";
+                f.Controls["txtSothehe"].Text = "5";
+                Click(f, "cmdGA");
+                Click(f, "cmdPopulation");
+
+                string o = Output(f);
+                int best = int.Parse(Regex.Match(o, @"Best makespan: (\d+)").Groups[1].Value);
+                string[] individuals = Regex.Matches(o, @"Cá thể: \d+: ([\d ]+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+                int[] fitness = Regex.Match(o, @"Fitness: ([\d ]+)").Groups[1].Value.Split(' ').Select(int.Parse).ToArray();
+                Assert.Equal(6, individuals.Length);
+                Assert.All(individuals, s => Assert.Equal(100, s.Trim().Split(' ').Length));
+                Assert.Equal(6, fitness.Length);
+                Assert.Equal(best, fitness.Min());
+            }
+            finally { CloseAll(); }
+        }
+
+        [Fact]
+        public void GraphSpreadsTheConvergenceOverTheWindow()
+        {
+            frmMainRCPSP f = OpenLoaded("sample.def");
+            try
+            {
+                Click(f, "cmdCSM");
+                Click(f, "cmdGraph");
+                frmVeDothi g = Application.OpenForms.OfType<frmVeDothi>().Single();
+
+                int columns = 0;
+                using (Bitmap b = new Bitmap(g.Width, g.Height))
+                {
+                    g.DrawToBitmap(b, new Rectangle(0, 0, g.Width, g.Height));
+                    for (int x = 20; x < b.Width; x++)
+                        for (int y = 30; y < g.Height - 72; y++)
+                            if (b.GetPixel(x, y).ToArgb() == Color.Red.ToArgb()) { columns++; break; }
+                }
+                Assert.True(columns > g.Width / 2, columns + " columns of " + g.Width);
+            }
+            finally { CloseAll(); }
+        }
+    }
+}
