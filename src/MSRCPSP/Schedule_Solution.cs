@@ -565,6 +565,8 @@ namespace MSRCPSP
             mp_current = get_best_nest(population);
             lstdothi.Add(mp_current);
             fmain.writeOutput("\n\t1st makespan: " + makespan + "\t", false, false);
+            getMakespanIndividual(makespanSolution);
+            sSchedureResourceTasks = SchedureResourceTasks();
             sMakespanChange = "";
             for (k = 0; k < max_epoch; k++)
             {
@@ -1608,6 +1610,8 @@ namespace MSRCPSP
             List<int>[] newnest;
             Random rnd = new Random();
             fmain.writeOutput("\n\t1st makespan: " + makespan + "\t", false, false);
+            Dynamic_getMakespanIndividual(makespanSolution);
+            sSchedureResourceTasks = SchedureResourceTasks();
             sMakespanChange = "";
             for (k = 0; k < max_epoch; k++)
             {
