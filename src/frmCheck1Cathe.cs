@@ -40,7 +40,7 @@ namespace MSRCPSP
         }
         private void frmCheck1Cathe_Load(object sender, System.EventArgs e)
         {
-            if (sch.makespanSolution != null) txtCathe.Text = string.Join(" ", sch.makespanSolution);
+            txtCathe.Text = string.Join(" ", sch.makespanSolution);
         }
         private void cmdCheck_Click(object sender, System.EventArgs e)
         {
