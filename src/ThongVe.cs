@@ -60,8 +60,8 @@ namespace MSRCPSP
 
             g.DrawLine(new Pen(Color.Red), new Point(Sx, bm), new Point(Sx, SY));
             g.DrawLine(new Pen(Color.Red), new Point(Sx, bm), new Point(width, bm));
-            int sum = 0; int x1 = Sx;
-            int y1 = bm - sch.lstdothi[0];
+            int sum = sch.lstdothi[0]; int x1 = Sx;
+            int y1 = bm - sch.lstdothi[0] / MpH;
             for (int II = 1; II < sch.lstdothi.Count; II++)
             {
                 if (II % bkc == 0)

@@ -106,7 +106,7 @@ namespace MSRCPSP.Tests
         }
 
         [Fact]
-        public void GraphSpreadsTheConvergenceOverTheWindow()
+        public void GraphDrawsTheConvergenceWithinItsMakespansAcrossTheWindow()
         {
             frmMainRCPSP f = OpenLoaded("sample.def");
             try
@@ -114,14 +114,23 @@ namespace MSRCPSP.Tests
                 Click(f, "cmdCSM");
                 Click(f, "cmdGraph");
                 frmVeDothi g = Application.OpenForms.OfType<frmVeDothi>().Single();
+                int bm = g.Height - 70, MpH = (g.sch.lstdothi.Max() + 50 > bm) ? 2 : 1;
 
                 int columns = 0;
                 using (Bitmap b = new Bitmap(g.Width, g.Height))
                 {
                     g.DrawToBitmap(b, new Rectangle(0, 0, g.Width, g.Height));
-                    for (int x = 20; x < b.Width; x++)
-                        for (int y = 30; y < g.Height - 72; y++)
-                            if (b.GetPixel(x, y).ToArgb() == Color.Red.ToArgb()) { columns++; break; }
+                    for (int x = 11; x < b.Width; x++)
+                    {
+                        bool red = false;
+                        for (int y = 0; y < bm; y++)
+                            if (b.GetPixel(x, y).ToArgb() == Color.Red.ToArgb() && !g.Controls["lbmp"].Bounds.Contains(x, y))
+                            {
+                                Assert.InRange(y, bm - g.sch.lstdothi.Max() / MpH - 1, bm - g.sch.lstdothi.Min() / MpH + 1);
+                                red = true;
+                            }
+                        if (red) columns++;
+                    }
                 }
                 Assert.True(columns > g.Width / 2, columns + " columns of " + g.Width);
             }
