@@ -9,6 +9,7 @@ namespace MSRCPSP
     public class frmCheck1Cathe : System.Windows.Forms.Form
     {
         public MSRCPSP.Schedule sch;
+        private string sChecked;
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.TextBox txtCathe;
         private System.Windows.Forms.Button cmdCheck;
@@ -34,7 +35,7 @@ namespace MSRCPSP
         public void WriteOutFromVe(Schedule sch)
         {
             this.sch = sch;
-            txtCathe.Text = string.Join(" ", sch.makespanSolution);
+            txtCathe.Text = sChecked = string.Join(" ", sch.makespanSolution);
             rtbOutput.Clear();
             WriteMakespan();
         }
@@ -48,6 +49,7 @@ namespace MSRCPSP
             foreach (string s in txtCathe.Text.Split(new char[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                 cathe.Add(int.Parse(s));
             sch.Check1Cathe(cathe);
+            sChecked = txtCathe.Text;
             rtbOutput.Clear();
             WriteMakespan();
             rtbOutput.AppendText("\nKhoảng trống:" + sch.CheckResourceHaveEmpty() + "\n");
@@ -60,13 +62,13 @@ namespace MSRCPSP
         }
         private void cmduutien_Click(object sender, System.EventArgs e)
         {
-            if (sch.svector_last == null) cmdCheck_Click(sender, e);
+            if (txtCathe.Text != sChecked) cmdCheck_Click(sender, e);
             sch.New_XulyUutien();
             WriteMakespan();
         }
         private void cmdVe_Click(object sender, System.EventArgs e)
         {
-            if (sch.svector_last == null) cmdCheck_Click(sender, e);
+            if (txtCathe.Text != sChecked) cmdCheck_Click(sender, e);
             frmVe f = new frmVe();
             f.sch = sch;
             f.f1 = this;

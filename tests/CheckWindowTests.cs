@@ -52,6 +52,28 @@ namespace MSRCPSP.Tests
         }
 
         [Fact]
+        public void UuTienBeforeCheckWorksOnTheIndividualInTheBoxAfterARun()
+        {
+            try
+            {
+                frmMainRCPSP m = MainWindowTests.OpenLoaded("sample.def");
+                m.Controls["txtSothehe"].Text = "30";
+                MainWindowTests.Click(m, "cmdGA");
+                MainWindowTests.Click(m, "cmdCheck");
+                frmCheck1Cathe f = Application.OpenForms.OfType<frmCheck1Cathe>().Single();
+
+                MainWindowTests.Click(f, "cmduutien");
+                string first = MainWindowTests.Output(f);
+                MainWindowTests.Click(f, "cmdCheck");
+                MainWindowTests.Click(f, "cmduutien");
+                string second = MainWindowTests.Output(f);
+
+                Assert.Equal(second.Substring(second.LastIndexOf("Makespan: ")), first.Substring(first.LastIndexOf("Makespan: ")));
+            }
+            finally { MainWindowTests.CloseAll(); }
+        }
+
+        [Fact]
         public void ChartMoveIsWrittenBackToTheCheckWindow()
         {
             try
