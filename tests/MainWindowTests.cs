@@ -115,6 +115,7 @@ namespace MSRCPSP.Tests
                 Click(f, "cmdGraph");
                 frmVeDothi g = Application.OpenForms.OfType<frmVeDothi>().Single();
                 int bm = g.Height - 70, MpH = (g.sch.lstdothi.Max() + 50 > bm) ? 2 : 1;
+                int top = bm - g.sch.lstdothi.Max() / MpH - 1, low = bm - g.sch.lstdothi.Min() / MpH + 1;
 
                 int columns = 0;
                 using (Bitmap b = new Bitmap(g.Width, g.Height))
@@ -126,7 +127,7 @@ namespace MSRCPSP.Tests
                         for (int y = 0; y < bm; y++)
                             if (b.GetPixel(x, y).ToArgb() == Color.Red.ToArgb() && !g.Controls["lbmp"].Bounds.Contains(x, y))
                             {
-                                Assert.InRange(y, bm - g.sch.lstdothi.Max() / MpH - 1, bm - g.sch.lstdothi.Min() / MpH + 1);
+                                Assert.InRange(y, top, low);
                                 red = true;
                             }
                         if (red) columns++;
