@@ -135,7 +135,9 @@ namespace MSRCPSP
         }
         private void cmdrotate_Click(object sender, System.EventArgs e)
         {
-            sch.New_Rotate(int.Parse(txtridx.Text)-1);
+            int ridx;
+            int.TryParse(txtridx.Text, out ridx);
+            sch.New_Rotate(ridx-1);
             this.Refresh();
         }
         private void cmduutien_Click(object sender, System.EventArgs e)
@@ -145,12 +147,16 @@ namespace MSRCPSP
         }
         private void cmdmoveright_Click(object sender, System.EventArgs e)
         {
-            sch.New_MoveTask(false, int.Parse(txtridx.Text)-1);
+            int ridx;
+            int.TryParse(txtridx.Text, out ridx);
+            sch.New_MoveTask(false, ridx-1);
             this.Refresh();
         }
         private void cmdMoveLest_Click(object sender, System.EventArgs e)
         {
-            sch.New_MoveTask(true, int.Parse(txtridx.Text)-1);
+            int ridx;
+            int.TryParse(txtridx.Text, out ridx);
+            sch.New_MoveTask(true, ridx-1);
             this.Refresh();
         }
         private void cmdWrite_Click(object sender, System.EventArgs e)

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
@@ -32,6 +33,23 @@ namespace MSRCPSP.Tests
                 Assert.Contains("Makespan: 12 - R:2", o);
                 Assert.Contains("Resource 2:\n\t3 - Q2.1 |0 |2 |2\n\t4 - Q1.1 |8 |5 |12", o);
                 Assert.Contains("R2\t vitri 2 : 5", o);
+            }
+            finally { MainWindowTests.CloseAll(); }
+        }
+
+        [Fact]
+        public void ATaskStartsTheDayAfterAPredecessorThatEndsOnTheDayItWouldStart()
+        {
+            try
+            {
+                frmCheck1Cathe f = OpenCheckWindow("small.def");
+                f.sch.data.tasks[2].duration = 6; // task 4 would then start on day 7, the day its predecessor task 2 ends
+                f.Controls["txtCathe"].Text = "0 0 1 1";
+                MainWindowTests.Click(f, "cmdCheck");
+                MainWindowTests.Click(f, "cmduutien");
+
+                Assert.Equal(2, Regex.Matches(MainWindowTests.Output(f), Regex.Escape("Resource 2:\n\t3 - Q2.1 |0 |6 |6\n\t4 - Q1.1 |8 |5 |12")).Count);
+                Assert.Equal(12, f.sch.Dynamic_getMakespanIndividual(new List<int> { 0, 0, 1, 1 }));
             }
             finally { MainWindowTests.CloseAll(); }
         }
@@ -89,6 +107,23 @@ namespace MSRCPSP.Tests
                 string o = MainWindowTests.Output(f);
                 Assert.Contains("Makespan: 12 - R:1", o);
                 Assert.Contains("Resource 1:\n\t1 - Q1.1 |0 |4 |4\n\t2 - Q1.2 |5 |3 |7\n\t4 - Q1.1 |8 |5 |12", o);
+            }
+            finally { MainWindowTests.CloseAll(); }
+        }
+
+        [Fact]
+        public void ChartRotateWithAnEmptyIndexBoxWorksOnTheMakespansResource()
+        {
+            try
+            {
+                frmCheck1Cathe f = CheckOnSmall("0 0 1 0");
+                MainWindowTests.Click(f, "cmdVe");
+                frmVe chart = Application.OpenForms.OfType<frmVe>().Single();
+                chart.Controls["txtridx"].Text = "";
+                MainWindowTests.Click(chart, "cmdrotate");
+                MainWindowTests.Click(chart, "cmdWrite");
+
+                Assert.Contains("Resource 1:\n\t2 - Q1.2 |0 |3 |3\n\t1 - Q1.1 |4 |4 |7\n\t4 - Q1.1 |8 |5 |12", MainWindowTests.Output(f));
             }
             finally { MainWindowTests.CloseAll(); }
         }

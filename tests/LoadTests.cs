@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using Xunit;
 
@@ -39,6 +40,18 @@ namespace MSRCPSP.Tests
             Assert.Equal(new List<int> { 0 }, io.tasks[1].resources); // Q1 level 2: only resource 1
             Assert.Equal(new List<int> { 1 }, io.tasks[2].resources); // Q2: only resource 2
             Assert.Equal(new List<int> { 0, 1, 3 }, io.resources[0].tasks);
+        }
+
+        [Fact]
+        public void ReadsDotDecimalSalariesWhereTheCultureWritesDecimalCommas()
+        {
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("vi-VN");
+            try
+            {
+                Assert.Equal(25.5, Load("small.def").resources[1].salary);
+            }
+            finally { CultureInfo.CurrentCulture = culture; }
         }
 
         [Fact]

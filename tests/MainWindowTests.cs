@@ -1,6 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
@@ -73,34 +75,62 @@ namespace MSRCPSP.Tests
         }
 
         [Fact]
-        public void PreProcessingLeavesACheckedMakespan()
+        public void PreProcessingLeavesDistinctIndividualsAndACheckedMakespan()
         {
             Schedule sch = new Schedule(LoadTests.Load("sample.def"));
             sch.RandomInitPopulation(5, true);
 
+            Assert.Equal(5, sch.population.Select(p => string.Join(" ", p)).Distinct().Count());
             Assert.NotEqual(10000000, sch.makespan);
             Assert.Equal(sch.makespan, sch.getMakespanIndividual(sch.makespanSolution));
         }
 
         [Fact]
-        public void PopulationWritesEachIndividualAndItsFitness()
+        public void CSMCaiTienDrawsNewStepsForEveryCuckoo()
+        {
+            Schedule sch = new Schedule(LoadTests.Load("sample.def"));
+            sch.RandomInitPopulation(2);
+
+            List<int>[] cuckoos = (List<int>[])typeof(Schedule).GetMethod("get_cuckoos_by_global_Caitien", BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(sch, new object[] { 50, 0.1, sch.population[0] });
+            Assert.True(cuckoos.Skip(25).Select(c => string.Join(" ", c)).Distinct().Count() > 2);
+        }
+
+        [Fact]
+        public void CSMCaiTienFinishesWithAPopulationOfThree()
+        {
+            Schedule sch = new Schedule(LoadTests.Load("sample.def"));
+            sch.fmain = new frmMainRCPSP();
+            sch.sothehe = 30;
+            sch.RandomInitPopulation(3);
+
+            Assert.True(System.Threading.Tasks.Task.Run(() => sch.Dynamic_CSM_CaiTien()).Wait(20000));
+        }
+
+        [Theory]
+        [InlineData("cmdGA", 6, 5, true)]
+        [InlineData("cmdCSM", 50, 50, false)]
+        [InlineData("cmdCSMCaiTien", 50, 50, true)]
+        public void PopulationWritesEachIndividualAndItsFitness(string button, int size, int generations, bool skillLevels)
         {
             frmMainRCPSP f = OpenLoaded("sample.def");
             try
             {
-                f.Controls["txtPopSize"].Text = "6";
-                f.Controls["txtSothehe"].Text = "5";
-                Click(f, "cmdGA");
+                f.Controls["txtPopSize"].Text = size.ToString();
+                f.Controls["txtSothehe"].Text = generations.ToString();
+                Click(f, button);
                 Click(f, "cmdPopulation");
 
                 string o = Output(f);
                 int best = int.Parse(Regex.Match(o, @"Best makespan: (\d+)").Groups[1].Value);
-                string[] individuals = Regex.Matches(o, @"Cá thể: \d+: ([\d ]+)").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+                List<int>[] individuals = Regex.Matches(o, @"Cá thể: \d+: ([\d ]+)").Cast<Match>()
+                    .Select(m => m.Groups[1].Value.Trim().Split(' ').Select(int.Parse).ToList()).ToArray();
                 int[] fitness = Regex.Match(o, @"Fitness: ([\d ]+)").Groups[1].Value.Split(' ').Select(int.Parse).ToArray();
-                Assert.Equal(6, individuals.Length);
-                Assert.All(individuals, s => Assert.Equal(100, s.Trim().Split(' ').Length));
-                Assert.Equal(6, fitness.Length);
+                Assert.Equal(size, individuals.Length);
+                Assert.All(individuals, s => Assert.Equal(100, s.Count));
                 Assert.Equal(best, fitness.Min());
+                Schedule check = new Schedule(LoadTests.Load("sample.def"));
+                Assert.Equal(fitness, individuals.Select(i => skillLevels ? check.Dynamic_getMakespanIndividual(i) : check.getMakespanIndividual(i)));
             }
             finally { CloseAll(); }
         }

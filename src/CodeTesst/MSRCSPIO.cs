@@ -99,7 +99,7 @@ namespace MSRCPSP
                 int j, rtyp, id;
          
                 id = int.Parse(temp[0]) - 1;
-                tt = double.Parse(temp[1]);
+                tt = double.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
 
                 List<Skill> ls = new List<Skill>();
                 for (j = 2; j < temp.Length; j++)

@@ -40,6 +40,7 @@ namespace MSRCPSP
         bool bNewMakespan;
         public List<int> lstdothi;
         int mp_current;
+        static Random random = new Random();
         double[] lech = {
                         0.15,   0.2,   0.25,  0.3,   0.35,  0.4,   0.5,   0.55,  0.6};
         public Schedule()
@@ -73,7 +74,7 @@ namespace MSRCPSP
 
         private int RandomBetween(int min, int max, int seed = -1)
         {
-            Random rnd = new Random(System.DateTime.Now.Millisecond);
+            Random rnd = random;
 
             int a = rnd.Next(min, max);
             int b = rnd.Next(min, max);
@@ -184,7 +185,7 @@ namespace MSRCPSP
         double[] randn(int sampleSize)
         {
             double[] sample = new double[sampleSize];
-            MathNet.Numerics.Distributions.Normal dstr = new MathNet.Numerics.Distributions.Normal(new Random(System.DateTime.Now.Millisecond));
+            MathNet.Numerics.Distributions.Normal dstr = new MathNet.Numerics.Distributions.Normal(random);
             dstr.Samples(sample);
             return sample;
         }
@@ -285,7 +286,7 @@ namespace MSRCPSP
                 }
 
                 /* cập nhật lại ngày bắt đầu, ngày kết thúc nếu cần */
-                if (ngaybatdau > data.tasks[i].starttime)
+                if (ngaybatdau >= data.tasks[i].starttime)
                 {
                     data.tasks[i].starttime = ngaybatdau + 1;
                     data.tasks[i].endtime = ngaybatdau + 1 + data.tasks[i].duration - 1;
@@ -470,7 +471,7 @@ namespace MSRCPSP
                 }
 
                 /* cập nhật lại ngày bắt đầu, ngày kết thúc nếu cần */
-                if (ngaybatdau > data.tasks[i].starttime)
+                if (ngaybatdau >= data.tasks[i].starttime)
                 {
                     data.tasks[i].starttime = ngaybatdau + 1;
                     data.tasks[i].endtime = ngaybatdau + 1 + data.tasks[i].duration - 1;
@@ -747,20 +748,20 @@ namespace MSRCPSP
             double sigma = Math.Pow(((sigma_u * Math.Sin((Math.PI * beta) / 2)) / (Math.Pow((sigma_v * beta * 2), ((beta - 1) / 2)))), (1 / beta));
             sigma = 0.6966;
             sigma_v = 1;
-            //Lay mau tu phan phoi chuan
-            double[] armpc = randn(tcount * 3);
             double[] local_u = new double[tcount];
             double[] local_v = new double[tcount];
             double[] local_rand3 = new double[tcount];
-            Array.Copy(armpc, local_u, tcount);
-            Array.Copy(armpc, tcount, local_v, 0, tcount);
-            Array.Copy(armpc, tcount * 2, local_rand3, 0, tcount);
             double[] step = new double[tcount];
             double[] stepsize = new double[tcount];
             double stepdx = 0;
 
             for (int ijk = 0; ijk < soto; ijk++)
             {
+                //Lay mau tu phan phoi chuan
+                double[] armpc = randn(tcount * 3);
+                Array.Copy(armpc, local_u, tcount);
+                Array.Copy(armpc, tcount, local_v, 0, tcount);
+                Array.Copy(armpc, tcount * 2, local_rand3, 0, tcount);
                 List<double> newnestdx = new List<double>();
                 for (j = 0; j < tcount; j++)
                 {
@@ -799,9 +800,9 @@ namespace MSRCPSP
             Array.Sort(tsortfitness, delegate (int i1, int i2) { return i1.CompareTo(i2); });
             int tsortmin = tsortfitness[numnest - numd];
 
-            kq = this.population;
+            kq = (List<int>[])this.population.Clone();
             int dem = 0;
-            Random rnd = new Random();
+            Random rnd = random;
             for (int i = 0; i < numnest; i++)
             {
                 if (fitness[i] < tsortmin)
@@ -810,11 +811,11 @@ namespace MSRCPSP
                 int j, k;
                 do
                 {
-                    j = rnd.Next(1, population.Length) - 1;
+                    j = rnd.Next(0, population.Length);
                 } while (j == i);
                 do
                 {
-                    k = rnd.Next(1, population.Length) - 1;
+                    k = rnd.Next(0, population.Length);
                 } while ((k == i) || (k == j));
                 tmp = get_1cuckoo_by_local_ThangDoKhoangCach(L, population[i], population[j], population[k]);
 
@@ -856,6 +857,7 @@ namespace MSRCPSP
         // Hàm thay đổi tài nguyên thực hiện tác vụ để thay đổi độ chênh lệch giữa 2 phương án
         List<int> ThangDoKhoachCach_TaoMoi(List<int> nest1, List<double> dochenh, double alpha)
         {
+            nest1 = new List<int>(nest1);
             double tmp2, tmp;// biến tạm tính theo %
             for (int tidx = 0; tidx < nest1.Count; tidx++)
             {
@@ -890,10 +892,10 @@ namespace MSRCPSP
             List<int> kq;
             List<double> dochenh = ThangDoKhoachCach_Tru2PhuongAn(base_nest1, base_nest2);
 
-            Random rnd = new Random();
+            Random rnd = random;
             double stepsizexxx = rnd.NextDouble();// np.random.random()
 
-            double randno = new Random().NextDouble();
+            double randno = random.NextDouble();
             double status3xx = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
             kq = ThangDoKhoachCach_TaoMoi(current_nest, dochenh, alpha * status3xx * stepsizexxx);
             return kq;
@@ -917,7 +919,7 @@ namespace MSRCPSP
             Array.Sort(tsortfitness, delegate (int i1, int i2) { return i1.CompareTo(i2); });
             int tsortmin = tsortfitness[numnest - numd];
 
-            kq = this.population;
+            kq = (List<int>[])this.population.Clone();
             int dem = 0;
             for (int i = 0, j = -1; i < numnest; i++)
             {
@@ -1544,7 +1546,7 @@ namespace MSRCPSP
                 }
 
                 /* cập nhật lại ngày bắt đầu, ngày kết thúc nếu cần */
-                if (ngaybatdau > data.tasks[i].starttime)
+                if (ngaybatdau >= data.tasks[i].starttime)
                 {
                     data.tasks[i].starttime = ngaybatdau + 1;
                     data.tasks[i].endtime = ngaybatdau + 1 + Dynamic_ThogianThuchien(i,data.tasks[i].resourceId) - 1;
