@@ -133,11 +133,16 @@ namespace MSRCPSP
             sch.New_FindAndMove(-1);
             this.Refresh();
         }
-        private void cmdrotate_Click(object sender, System.EventArgs e)
+        /* R-IDX tính từ 1; ô trống hoặc không phải số cho -1: tài nguyên kết thúc cuối cùng */
+        private int ResourceIndex()
         {
             int ridx;
             int.TryParse(txtridx.Text, out ridx);
-            sch.New_Rotate(ridx-1);
+            return ridx - 1;
+        }
+        private void cmdrotate_Click(object sender, System.EventArgs e)
+        {
+            sch.New_Rotate(ResourceIndex());
             this.Refresh();
         }
         private void cmduutien_Click(object sender, System.EventArgs e)
@@ -147,16 +152,12 @@ namespace MSRCPSP
         }
         private void cmdmoveright_Click(object sender, System.EventArgs e)
         {
-            int ridx;
-            int.TryParse(txtridx.Text, out ridx);
-            sch.New_MoveTask(false, ridx-1);
+            sch.New_MoveTask(false, ResourceIndex());
             this.Refresh();
         }
         private void cmdMoveLest_Click(object sender, System.EventArgs e)
         {
-            int ridx;
-            int.TryParse(txtridx.Text, out ridx);
-            sch.New_MoveTask(true, ridx-1);
+            sch.New_MoveTask(true, ResourceIndex());
             this.Refresh();
         }
         private void cmdWrite_Click(object sender, System.EventArgs e)

@@ -22,6 +22,17 @@ namespace MSRCPSP.Tests
             return f;
         }
 
+        static frmCheck1Cathe PressInChartAndWriteOut(string cathe, string ridx, string button)
+        {
+            frmCheck1Cathe f = CheckOnSmall(cathe);
+            MainWindowTests.Click(f, "cmdVe");
+            frmVe chart = Application.OpenForms.OfType<frmVe>().Single();
+            chart.Controls["txtridx"].Text = ridx;
+            MainWindowTests.Click(chart, button);
+            MainWindowTests.Click(chart, "cmdWrite");
+            return f;
+        }
+
         [Fact]
         public void CheckSchedulesAnIndividualAfterItsPredecessorAndFindsTheGap()
         {
@@ -96,12 +107,7 @@ namespace MSRCPSP.Tests
         {
             try
             {
-                frmCheck1Cathe f = CheckOnSmall("0 0 1 1");
-                MainWindowTests.Click(f, "cmdVe");
-                frmVe chart = Application.OpenForms.OfType<frmVe>().Single();
-                chart.Controls["txtridx"].Text = "2";
-                MainWindowTests.Click(chart, "cmdMoveLest");
-                MainWindowTests.Click(chart, "cmdWrite");
+                frmCheck1Cathe f = PressInChartAndWriteOut("0 0 1 1", "2", "cmdMoveLest");
 
                 Assert.Equal("0 0 1 0", f.Controls["txtCathe"].Text);
                 string o = MainWindowTests.Output(f);
@@ -116,12 +122,7 @@ namespace MSRCPSP.Tests
         {
             try
             {
-                frmCheck1Cathe f = CheckOnSmall("0 0 1 0");
-                MainWindowTests.Click(f, "cmdVe");
-                frmVe chart = Application.OpenForms.OfType<frmVe>().Single();
-                chart.Controls["txtridx"].Text = "";
-                MainWindowTests.Click(chart, "cmdrotate");
-                MainWindowTests.Click(chart, "cmdWrite");
+                frmCheck1Cathe f = PressInChartAndWriteOut("0 0 1 0", "", "cmdrotate");
 
                 Assert.Contains("Resource 1:\n\t2 - Q1.2 |0 |3 |3\n\t1 - Q1.1 |4 |4 |7\n\t4 - Q1.1 |8 |5 |12", MainWindowTests.Output(f));
             }
