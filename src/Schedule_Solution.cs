@@ -16,9 +16,9 @@ namespace MSRCPSP
         public int[] svector;
         public List<int>[] svector_last;
         public List<int>[] makespan_svector_last;
-        public string sSchedureResourceTasks;
+        public string sScheduleResourceTasks;
         public string sMakespanChange;
-        public int makespanReourceIndex = 0;
+        public int makespanResourceIndex = 0;
 
         public List<int> gbest;
         public List<int> lbest;
@@ -61,7 +61,7 @@ namespace MSRCPSP
         public void checkMp()
         {
             getMakespanIndividual(cathe123);
-            sSchedureResourceTasks = SchedureResourceTasks();
+            sScheduleResourceTasks = ScheduleResourceTasks();
         }
         public Schedule(MSRCPSPIO ioData) : this()
         {
@@ -179,7 +179,7 @@ namespace MSRCPSP
         {
             makespan = getMakespanIndividual(cathe);
             makespanSolution = cathe;
-            sSchedureResourceTasks = SchedureResourceTasks();
+            sScheduleResourceTasks = ScheduleResourceTasks();
         }
 
         double[] randn(int sampleSize)
@@ -210,7 +210,7 @@ namespace MSRCPSP
          * Hàm trả về dãy tác vụ được thực hiện theo từng tài nguyên: 
          * ví dụ:    R01 --> 4 --> 12 --> 24 --> 21...      
          */
-        public string SchedureResourceTasks()
+        public string ScheduleResourceTasks()
         {
             string skq = "";
             // tạo mảng tài nguyên:
@@ -227,7 +227,7 @@ namespace MSRCPSP
             return skq;
         }
 
-        private void buidSchedureIndividual(List<int> cathe)
+        private void buildScheduleIndividual(List<int> cathe)
         {
             // tạo mảng tài nguyên:
             svector_last = new List<int>[rcount];
@@ -317,11 +317,11 @@ namespace MSRCPSP
          * */
         public int getMakespanIndividual(List<int> cathe)
         {
-            buidSchedureIndividual(cathe);
+            buildScheduleIndividual(cathe);
             // Tính endtime lớn nhất cho các resource task
             int i, tidx;
             double kq = 0;
-            makespanReourceIndex = 0;
+            makespanResourceIndex = 0;
             for (i = 0; i < rcount; i++)
             {
                 if (svector_last[i].Count == 0)
@@ -333,10 +333,10 @@ namespace MSRCPSP
                 if (kq < data.tasks[tidx].endtime)
                 {
                     kq = data.tasks[tidx].endtime;
-                    makespanReourceIndex = i;
+                    makespanResourceIndex = i;
                 }
             }
-            makespanReourceIndex++;
+            makespanResourceIndex++;
             return (int)kq;
         }
 
@@ -397,7 +397,7 @@ namespace MSRCPSP
          * Trong từng ô của List<int>[] có thứ tự thực hiện của các tác vụ đối với tài nguyên duy nhất
          * Độ rộng lớn nhất của lịch trình (chính là COST của lịch trình đó)
          */
-        void buidSchedureIndividual_Ngang(List<int>[] svector_last_in)
+        void buildScheduleIndividual_Ngang(List<int>[] svector_last_in)
         {
             // tạo mảng tài nguyên
             svector_last = svector_last_in;
@@ -520,12 +520,12 @@ namespace MSRCPSP
          * */
         public int getMakespanIndividual_Ngang(List<int>[] svector_last_in)
         {
-            buidSchedureIndividual_Ngang(svector_last_in);
+            buildScheduleIndividual_Ngang(svector_last_in);
 
             // Tính endtime lớn nhất cho các resource task
             int i, tidx;
             double kq = 0;
-            makespanReourceIndex = 0;
+            makespanResourceIndex = 0;
             for (i = 0; i < rcount; i++)
             {
                 if (svector_last[i].Count == 0)
@@ -537,10 +537,10 @@ namespace MSRCPSP
                 if (kq < data.tasks[tidx].endtime)
                 {
                     kq = data.tasks[tidx].endtime;
-                    makespanReourceIndex = i;
+                    makespanResourceIndex = i;
                 }
             }
-            makespanReourceIndex++;
+            makespanResourceIndex++;
             return (int)kq;
         }
 
@@ -548,7 +548,7 @@ namespace MSRCPSP
         {
             makespan = getMakespanIndividual_Ngang(svector_last_in);
             makespanSolution = cathe;
-            sSchedureResourceTasks = SchedureResourceTasks();
+            sScheduleResourceTasks = ScheduleResourceTasks();
         }
 
         public void CSM()
@@ -567,7 +567,7 @@ namespace MSRCPSP
             lstdothi.Add(mp_current);
             fmain.writeOutput("\n\t1st makespan: " + makespan + "\t", false, false);
             getMakespanIndividual(makespanSolution);
-            sSchedureResourceTasks = SchedureResourceTasks();
+            sScheduleResourceTasks = ScheduleResourceTasks();
             sMakespanChange = "";
             for (k = 0; k < max_epoch; k++)
             {
@@ -590,7 +590,7 @@ namespace MSRCPSP
                 if (bNewMakespan)
                 {
                     getMakespanIndividual(makespanSolution);
-                    sSchedureResourceTasks = SchedureResourceTasks();
+                    sScheduleResourceTasks = ScheduleResourceTasks();
                     msg = "\t " + makespan + " - " + k.ToString("N0");
                     sMakespanChange += makespan + "@" + k.ToString("N0") + "\t";
                     fmain.writeOutput(msg, false, false);
@@ -830,7 +830,7 @@ namespace MSRCPSP
         }
 
         // Hàm tính độ chênh lệch giữa tài nguyên thực hiện tác vụ giữa 2 phương án
-        List<double> ThangDoKhoachCach_Tru2PhuongAn(List<int> nest1, List<int> nest2)
+        List<double> ThangDoKhoangCach_Tru2PhuongAn(List<int> nest1, List<int> nest2)
         {
             List<double> kq = new List<double>();
             double tmp;// biến tạm tính theo %
@@ -855,7 +855,7 @@ namespace MSRCPSP
         }
 
         // Hàm thay đổi tài nguyên thực hiện tác vụ để thay đổi độ chênh lệch giữa 2 phương án
-        List<int> ThangDoKhoachCach_TaoMoi(List<int> nest1, List<double> dochenh, double alpha)
+        List<int> ThangDoKhoangCach_TaoMoi(List<int> nest1, List<double> dochenh, double alpha)
         {
             nest1 = new List<int>(nest1);
             double tmp2, tmp;// biến tạm tính theo %
@@ -890,14 +890,14 @@ namespace MSRCPSP
             // current_nest là cá thể đang xem xét
 
             List<int> kq;
-            List<double> dochenh = ThangDoKhoachCach_Tru2PhuongAn(base_nest1, base_nest2);
+            List<double> dochenh = ThangDoKhoangCach_Tru2PhuongAn(base_nest1, base_nest2);
 
             Random rnd = random;
             double stepsizexxx = rnd.NextDouble();// np.random.random()
 
             double randno = random.NextDouble();
             double status3xx = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
-            kq = ThangDoKhoachCach_TaoMoi(current_nest, dochenh, alpha * status3xx * stepsizexxx);
+            kq = ThangDoKhoangCach_TaoMoi(current_nest, dochenh, alpha * status3xx * stepsizexxx);
             return kq;
         }
 
@@ -1107,22 +1107,22 @@ namespace MSRCPSP
         }
 
         /* Thay thế tác vụ vào tài nguyên cách nó 1 đoạn bằng khoảng cách thực hiện tác vụ đó: FIND AND MOVE */
-        public void New_FindAndMove(int iFromReourceIdx=-1)
+        public void New_FindAndMove(int iFromResourceIdx=-1)
         {
             if (svector_last == null)
                 return;
-            if (iFromReourceIdx == -1)
-                iFromReourceIdx = makespanReourceIndex - 1;
-            if (iFromReourceIdx == -1)
-                iFromReourceIdx = 0;
-            if (svector_last[iFromReourceIdx].Count == 0)
+            if (iFromResourceIdx == -1)
+                iFromResourceIdx = makespanResourceIndex - 1;
+            if (iFromResourceIdx == -1)
+                iFromResourceIdx = 0;
+            if (svector_last[iFromResourceIdx].Count == 0)
                 return;
             List<int> svector_last_in_ch = new List<int>();
             List<int> kqsolution = makespanSolution;
             int[] rep_mp = new int[rcount];
             int j, endtime;
             int iniEmptyLoc = -1;
-            buidSchedureIndividual(kqsolution);
+            buildScheduleIndividual(kqsolution);
             getMakespanIndividual(kqsolution);
 
 
@@ -1134,7 +1134,7 @@ namespace MSRCPSP
                 endtime = svector_last[j][svector_last[j].Count - 1];
                 rep_mp[j] = data.tasks[endtime].endtime;
             }
-            iniEmptyLoc = New_CheckEmptyInterval(svector_last[iFromReourceIdx]);
+            iniEmptyLoc = New_CheckEmptyInterval(svector_last[iFromResourceIdx]);
             /*FIND AND MOVE*/
             while (true)
             {
@@ -1144,14 +1144,14 @@ namespace MSRCPSP
                     int iTask, min;
                     do
                     {
-                        if(svector_last[iFromReourceIdx].Count==0)
+                        if(svector_last[iFromResourceIdx].Count==0)
                             return;
 
-                        iTask = svector_last[iFromReourceIdx][idx++];
+                        iTask = svector_last[iFromResourceIdx][idx++];
                         min = 1000000;
                         for (j = 0; j < data.tasks[iTask].resources.Count; j++)
                         {
-                            if (data.tasks[iTask].resources[j] == iFromReourceIdx)
+                            if (data.tasks[iTask].resources[j] == iFromResourceIdx)
                                 continue;
                             if (min > (rep_mp[data.tasks[iTask].resources[j]]))
                             {
@@ -1159,11 +1159,11 @@ namespace MSRCPSP
                                 iniEmptyLoc = data.tasks[iTask].resources[j];
                             }
                         }
-                    } while (iniEmptyLoc == -1 && idx < svector_last[iFromReourceIdx].Count);
+                    } while (iniEmptyLoc == -1 && idx < svector_last[iFromResourceIdx].Count);
                     if (iniEmptyLoc > -1)
                     {
                         svector_last[iniEmptyLoc].Insert(0, iTask);
-                        svector_last[iFromReourceIdx].RemoveAt(0);
+                        svector_last[iFromResourceIdx].RemoveAt(0);
                         kqsolution[iTask] = iniEmptyLoc;
                     }
                     break;
@@ -1172,7 +1172,7 @@ namespace MSRCPSP
                 int maxendtimepre = 0;
                 int iTask2;
                 int itaskPre=-1;
-                int itaskCur = svector_last[iFromReourceIdx][iniEmptyLoc];
+                int itaskCur = svector_last[iFromResourceIdx][iniEmptyLoc];
 
                 /* Lay được tài nguyên mà preecessor có endtime lớn nhất trong tác vụ hiện tại*/
                 for (j = 0; j < data.tasks[itaskCur].predecessors.Count; j++)
@@ -1194,7 +1194,7 @@ namespace MSRCPSP
                 int iniEmptyLocMin = -1;
                 for (j = 0; j < data.tasks[itaskPre].resources.Count; j++)
                 {
-                    if (data.tasks[itaskPre].resources[j] == iFromReourceIdx)
+                    if (data.tasks[itaskPre].resources[j] == iFromResourceIdx)
                         continue;
                     if (data.tasks[itaskPre].resources[j] == kqsolution[itaskPre])
                         continue;
@@ -1207,7 +1207,7 @@ namespace MSRCPSP
                 if (iniEmptyLocMin > -1)
                 {
                     svector_last[iniEmptyLocMin].Insert(0, itaskPre);
-                    svector_last[iFromReourceIdx].RemoveAt(iniEmptyLoc);
+                    svector_last[iFromResourceIdx].RemoveAt(iniEmptyLoc);
                     kqsolution[itaskPre] = iniEmptyLocMin;
                     break;
                 }
@@ -1216,7 +1216,7 @@ namespace MSRCPSP
             Check1Cathe(kqsolution);
         }
 
-        public void New_MoveTask(bool bLeft = true, int iFromReourceIdx = -1)
+        public void New_MoveTask(bool bLeft = true, int iFromResourceIdx = -1)
         {
             List<int> svector_last_in_ch = new List<int>();
             List<int> kqsolution = makespanSolution;
@@ -1225,8 +1225,8 @@ namespace MSRCPSP
             int iniEmptyLoc = -1;
 
             // Kiem tra neu tai nguyên bằng -1 thì thử với tài nguyên quyết định GanttLine 
-            if (iFromReourceIdx == -1)
-                iFromReourceIdx = makespanReourceIndex - 1;
+            if (iFromResourceIdx == -1)
+                iFromResourceIdx = makespanResourceIndex - 1;
 
             /*Tinh Makespan cho moi hang dơi với plan này*/
             for (j = 0; j < rcount; j++)
@@ -1239,16 +1239,16 @@ namespace MSRCPSP
 
             {
                 bool bFind = false;
-                iniEmptyLoc = svector_last[iFromReourceIdx].Count - 1;
+                iniEmptyLoc = svector_last[iFromResourceIdx].Count - 1;
                 int nhay = iniEmptyLoc;
                 if (bLeft)
                     nhay = 0;
                 int iTask;
                 do
                 {
-                    if (nhay == -1 || nhay == svector_last[iFromReourceIdx].Count)
+                    if (nhay == -1 || nhay == svector_last[iFromResourceIdx].Count)
                         break;
-                    iTask = svector_last[iFromReourceIdx][nhay];
+                    iTask = svector_last[iFromResourceIdx][nhay];
                     /* Nếu tài nguyên duy nhất thì tìm task mới;*/
                     if (data.tasks[iTask].resources.Count == 1)
                     {
@@ -1264,7 +1264,7 @@ namespace MSRCPSP
                         for (j = 0; j < data.tasks[iTask].resources.Count; j++)
                         {
                             int min = 100000;
-                            if (data.tasks[iTask].resources[j] == iFromReourceIdx)
+                            if (data.tasks[iTask].resources[j] == iFromResourceIdx)
                                 continue;
                             if (min > (rep_mp[data.tasks[iTask].resources[j]]))
                             {
@@ -1275,7 +1275,7 @@ namespace MSRCPSP
                         if (iniEmptyLoc > -1)
                         {
                             svector_last[iniEmptyLoc].Add(iTask);
-                            svector_last[iFromReourceIdx].Remove(iTask);
+                            svector_last[iFromResourceIdx].Remove(iTask);
                             makespanSolution[iTask] = iniEmptyLoc;
                             bFind = true;
                         }
@@ -1294,22 +1294,22 @@ namespace MSRCPSP
         }
 
         /* Hàm tìm công việc có mã tài nguyên thực hiện lớn nhất, chuyển Task có resoureId = 1 gần sát phần ngày thực hiện */
-        public void New_Rotate(int iFromReourceIdx = -1)
+        public void New_Rotate(int iFromResourceIdx = -1)
         {
-            if (iFromReourceIdx == -1)
-                iFromReourceIdx = makespanReourceIndex - 1;
-            if (svector_last[iFromReourceIdx].Count == 0)
+            if (iFromResourceIdx == -1)
+                iFromResourceIdx = makespanResourceIndex - 1;
+            if (svector_last[iFromResourceIdx].Count == 0)
                 return;
-            if (data.tasks[svector_last[iFromReourceIdx].Count - 1].predecessors.Count > 0)
+            if (data.tasks[svector_last[iFromResourceIdx].Count - 1].predecessors.Count > 0)
                 return;
 
-            for (int j = svector_last[iFromReourceIdx].Count - 1; j >= 0; j--)
+            for (int j = svector_last[iFromResourceIdx].Count - 1; j >= 0; j--)
             {
-                int itask = svector_last[iFromReourceIdx][j];
+                int itask = svector_last[iFromResourceIdx][j];
                 if (data.tasks[itask].predecessors.Count == 0)
                 {
-                    svector_last[iFromReourceIdx].Remove(itask);
-                    svector_last[iFromReourceIdx].Insert(0, itask);
+                    svector_last[iFromResourceIdx].Remove(itask);
+                    svector_last[iFromResourceIdx].Insert(0, itask);
                 }
             }
             
@@ -1442,7 +1442,7 @@ namespace MSRCPSP
             Check1Cathe_Ngang(makespanSolution, svector_last);
         }
 
-        private int Dynamic_ThogianThuchien(int tidx, int ridx)
+        private int Dynamic_ThoigianThuchien(int tidx, int ridx)
         {
             int duration = data.tasks[tidx].duration;
             int lvskill = 0;
@@ -1486,7 +1486,7 @@ namespace MSRCPSP
          * các tác vụ mặc định đều có endtime và starttime (0)
          * Thể hiện dãy tài nguyên
          * */
-        private void Dynamic_buidSchedureIndividual(List<int> cathe )
+        private void Dynamic_buildScheduleIndividual(List<int> cathe )
         {
             // tạo mảng tài nguyên:
             svector_last = new List<int>[rcount];
@@ -1516,14 +1516,14 @@ namespace MSRCPSP
                     if (j == 0)
                     {
                         data.tasks[tidx].starttime = 0;
-                        data.tasks[tidx].endtime = Dynamic_ThogianThuchien(tidx,rindex);
+                        data.tasks[tidx].endtime = Dynamic_ThoigianThuchien(tidx,rindex);
                     }
                     else
                     {
                         // Có thực hiện hay không?
                         previousTask = svector_last[rindex][j - 1];
                         data.tasks[tidx].starttime = data.tasks[previousTask].endtime + 1;
-                        data.tasks[tidx].endtime = Dynamic_ThogianThuchien(tidx, rindex) + data.tasks[tidx].starttime - 1;
+                        data.tasks[tidx].endtime = Dynamic_ThoigianThuchien(tidx, rindex) + data.tasks[tidx].starttime - 1;
                     }
                 }
             }
@@ -1549,7 +1549,7 @@ namespace MSRCPSP
                 if (ngaybatdau >= data.tasks[i].starttime)
                 {
                     data.tasks[i].starttime = ngaybatdau + 1;
-                    data.tasks[i].endtime = ngaybatdau + 1 + Dynamic_ThogianThuchien(i,data.tasks[i].resourceId) - 1;
+                    data.tasks[i].endtime = ngaybatdau + 1 + Dynamic_ThoigianThuchien(i,data.tasks[i].resourceId) - 1;
                 }
             }
             // kiểm tra với dãy trước thời gian hoàn thành dãy cuối cùng
@@ -1562,7 +1562,7 @@ namespace MSRCPSP
                     if (data.tasks[tidx].starttime < data.tasks[previousTask].endtime + 1)
                     {
                         data.tasks[tidx].starttime = data.tasks[previousTask].endtime + 1;
-                        data.tasks[tidx].endtime = Dynamic_ThogianThuchien(tidx, rindex) + data.tasks[tidx].starttime - 1;
+                        data.tasks[tidx].endtime = Dynamic_ThoigianThuchien(tidx, rindex) + data.tasks[tidx].starttime - 1;
                     }
                 }
             }
@@ -1571,11 +1571,11 @@ namespace MSRCPSP
 
         public int Dynamic_getMakespanIndividual(List<int> cathe)
         {
-            Dynamic_buidSchedureIndividual(cathe);
+            Dynamic_buildScheduleIndividual(cathe);
             // Tính endtime lớn nhất cho các resource task
             int i, tidx;
             double kq = 0;
-            makespanReourceIndex = 0;
+            makespanResourceIndex = 0;
             for (i = 0; i < rcount; i++)
             {
                 if (svector_last[i].Count == 0)
@@ -1587,10 +1587,10 @@ namespace MSRCPSP
                 if (kq < data.tasks[tidx].endtime)
                 {
                     kq = data.tasks[tidx].endtime;
-                    makespanReourceIndex = i;
+                    makespanResourceIndex = i;
                 }
             }
-            makespanReourceIndex++;
+            makespanResourceIndex++;
             return (int)kq;
         }
 
@@ -1613,7 +1613,7 @@ namespace MSRCPSP
             Random rnd = new Random();
             fmain.writeOutput("\n\t1st makespan: " + makespan + "\t", false, false);
             Dynamic_getMakespanIndividual(makespanSolution);
-            sSchedureResourceTasks = SchedureResourceTasks();
+            sScheduleResourceTasks = ScheduleResourceTasks();
             sMakespanChange = "";
             for (k = 0; k < max_epoch; k++)
             {
@@ -1646,7 +1646,7 @@ namespace MSRCPSP
                 if (bNewMakespan)
                 {
                     Dynamic_getMakespanIndividual(makespanSolution);
-                    sSchedureResourceTasks = SchedureResourceTasks();
+                    sScheduleResourceTasks = ScheduleResourceTasks();
                     msg = "\t " + makespan + " - " + k.ToString("N0");
                     sMakespanChange += makespan + "@" + k.ToString("N0") + "\t";
                     fmain.writeOutput(msg, false, false);
@@ -1709,7 +1709,7 @@ namespace MSRCPSP
             }
             fmain.writeOutput("\n\t1st makespan: " + makespan + "\t", false, false);
             Dynamic_getMakespanIndividual(makespanSolution);
-            sSchedureResourceTasks = SchedureResourceTasks();
+            sScheduleResourceTasks = ScheduleResourceTasks();
 
             for (k = 0; k < max_epoch; k++)
             {
@@ -1730,7 +1730,7 @@ namespace MSRCPSP
 
                 if (bNewMakespan)
                 {
-                    sSchedureResourceTasks = SchedureResourceTasks();
+                    sScheduleResourceTasks = ScheduleResourceTasks();
                     msg = "\t " + makespan + " - " + k.ToString("N0");
                     sMakespanChange += makespan + "@" + k.ToString("N0") + "\t";
                     fmain.writeOutput(msg, false, false);

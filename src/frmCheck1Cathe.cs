@@ -30,7 +30,7 @@ namespace MSRCPSP
 
         private void WriteMakespan()
         {
-            rtbOutput.AppendText("\nMakespan: " + sch.makespan + " - R:" + sch.makespanReourceIndex + sch.sSchedureResourceTasks + "\n");
+            rtbOutput.AppendText("\nMakespan: " + sch.makespan + " - R:" + sch.makespanResourceIndex + sch.sScheduleResourceTasks + "\n");
         }
         public void WriteOutFromVe(Schedule sch)
         {
@@ -58,7 +58,7 @@ namespace MSRCPSP
         {
             sch.checkMp();
             rtbOutput.Clear();
-            rtbOutput.AppendText(sch.sSchedureResourceTasks + "\n");
+            rtbOutput.AppendText(sch.sScheduleResourceTasks + "\n");
         }
         private void cmduutien_Click(object sender, System.EventArgs e)
         {

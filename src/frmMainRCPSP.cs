@@ -55,7 +55,7 @@ namespace MSRCPSP
             if (sch.lstdothi != null) schDothi = sch;
             writeOutput("\nBest makespan: " + sch.makespan, false, true);
             writeOutput("Makespan change: " + sch.sMakespanChange, false, true);
-            writeOutput(sch.sSchedureResourceTasks, false, true);
+            writeOutput(sch.sScheduleResourceTasks, false, true);
         }
 
         private void cmdBrowse_Click(object sender, System.EventArgs e)

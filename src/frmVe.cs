@@ -112,8 +112,8 @@ namespace MSRCPSP
                 g.DrawLine(new Pen(Color.BlueViolet), new Point(x, 30 + h * (IJ)), new Point(x, y1));
                 g.DrawString(et.ToString(), myFont, mySolidBrushb, x, y - 10, sf);
             }
-            lbmp.Text = "Makespan: " + sch.makespan.ToString() + " - R:" + sch.makespanReourceIndex.ToString();
-            if (txtridx.Text.Trim() == "") txtridx.Text = sch.makespanReourceIndex.ToString();
+            lbmp.Text = "Makespan: " + sch.makespan.ToString() + " - R:" + sch.makespanResourceIndex.ToString();
+            if (txtridx.Text.Trim() == "") txtridx.Text = sch.makespanResourceIndex.ToString();
         }
         private void frmVe_Load(object sender, System.EventArgs e)
         {
