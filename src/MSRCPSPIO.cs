@@ -19,7 +19,7 @@ namespace MSRCPSP
         {
             StreamReader inputReader;
 
-           int  taskNum, resourceNum, skillNum, resourceType;
+           int  taskNum, resourceNum, precedenceNum, skillNum;
                       
             try
             {
@@ -38,8 +38,8 @@ namespace MSRCPSP
                 
                 taskNum = int.Parse(content[10].Split(':')[1].Trim());
                 resourceNum = int.Parse(content[11].Split(':')[1].Trim());
-                skillNum = int.Parse(content[12].Split(':')[1].Trim());
-                resourceType = int.Parse(content[13].Split(':')[1].Trim());
+                precedenceNum = int.Parse(content[12].Split(':')[1].Trim());
+                skillNum = int.Parse(content[13].Split(':')[1].Trim());
  
                 readResources(content, 16, resourceNum);
                 readTasks(content, 16 + resourceNum + 2, taskNum);
@@ -90,26 +90,26 @@ namespace MSRCPSP
         {
             resources = new List<Resource>();
             string s, t;
-            double tt;
+            double salary;
             for (int i = istart; i < istart + numResources; i++)
             {
 
                 s = ss[i].Replace(" ", "");
                 string[] temp = s.Split(new string[] { "\t" }, StringSplitOptions.RemoveEmptyEntries);
-                int j, rtyp, id;
+                int j, level, id;
          
                 id = int.Parse(temp[0]) - 1;
-                tt = double.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
+                salary = double.Parse(temp[1], System.Globalization.CultureInfo.InvariantCulture);
 
                 List<Skill> ls = new List<Skill>();
                 for (j = 2; j < temp.Length; j++)
                 {
                     string[] stt = temp[j].Trim().Split(':');
                     t = stt[0];
-                    rtyp = int.Parse(stt[1]);
-                    ls.Add(new Skill(t, rtyp));
+                    level = int.Parse(stt[1]);
+                    ls.Add(new Skill(t, level));
                 }
-                resources.Add(new Resource(id, tt  , ls));
+                resources.Add(new Resource(id, salary, ls));
             }
         }
         private void readTasks(string[] ss, int istart, int numTasks)
@@ -122,9 +122,9 @@ namespace MSRCPSP
 
                 s = ss[i].Replace(" ", "");
                 string[] temp = s.Split(new string[] { "\t" }, StringSplitOptions.RemoveEmptyEntries);
-                int j, next, duration;
+                int j, id, duration;
  
-                next = int.Parse(temp[0]) - 1;
+                id = int.Parse(temp[0]) - 1;
                 duration = int.Parse(temp[1]);
                 string[] skillS = temp[2].Trim().Split(':');
                 Skill t = new Skill(skillS[0], int.Parse(skillS[1]));
@@ -133,7 +133,7 @@ namespace MSRCPSP
                 {
                     predecessors.Add(int.Parse(temp[j].Trim()) - 1);
                 }
-                tasks.Add(new Task(next, duration, t, predecessors));
+                tasks.Add(new Task(id, duration, t, predecessors));
             }
         }
      }
