@@ -9,7 +9,6 @@ namespace MSRCPSP
 {
     public class Schedule
     {
-        int total_time;
         string msg;
         public int makespan = 0;
         public List<int> makespanSolution;
@@ -72,15 +71,9 @@ namespace MSRCPSP
             makespanSolution = new List<int>();
         }
 
-        private int RandomBetween(int min, int max, int seed = -1)
+        private int RandomBetween(int min, int max)
         {
-            Random rnd = random;
-
-            int a = rnd.Next(min, max);
-            int b = rnd.Next(min, max);
-            int c = rnd.Next(min, max);
-            int d = rnd.Next(min, max);
-            return a;
+            return random.Next(min, max);
         }
 
         private int RandomBetween1(int min, int max)
@@ -716,8 +709,6 @@ namespace MSRCPSP
             Random rnd = new Random();
             double stepsizexxx = rnd.NextDouble();// np.random.random()
 
-            int nnest = population.Length;
-
             double randno = new Random().NextDouble();
             double status3xx = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
 
@@ -802,7 +793,6 @@ namespace MSRCPSP
 
             kq = (List<int>[])this.population.Clone();
             int dem = 0;
-            Random rnd = random;
             for (int i = 0; i < numnest; i++)
             {
                 if (fitness[i] < tsortmin)
@@ -811,11 +801,11 @@ namespace MSRCPSP
                 int j, k;
                 do
                 {
-                    j = rnd.Next(0, population.Length);
+                    j = random.Next(0, population.Length);
                 } while (j == i);
                 do
                 {
-                    k = rnd.Next(0, population.Length);
+                    k = random.Next(0, population.Length);
                 } while ((k == i) || (k == j));
                 tmp = get_1cuckoo_by_local_ThangDoKhoangCach(L, population[i], population[j], population[k]);
 
@@ -892,8 +882,7 @@ namespace MSRCPSP
             List<int> kq;
             List<double> dochenh = ThangDoKhoangCach_Tru2PhuongAn(base_nest1, base_nest2);
 
-            Random rnd = random;
-            double stepsizexxx = rnd.NextDouble();// np.random.random()
+            double stepsizexxx = random.NextDouble();// np.random.random()
 
             double randno = random.NextDouble();
             double status3xx = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
@@ -1117,7 +1106,6 @@ namespace MSRCPSP
                 iFromResourceIdx = 0;
             if (svector_last[iFromResourceIdx].Count == 0)
                 return;
-            List<int> svector_last_in_ch = new List<int>();
             List<int> kqsolution = makespanSolution;
             int[] rep_mp = new int[rcount];
             int j, endtime;
@@ -1218,7 +1206,6 @@ namespace MSRCPSP
 
         public void New_MoveTask(bool bLeft = true, int iFromResourceIdx = -1)
         {
-            List<int> svector_last_in_ch = new List<int>();
             List<int> kqsolution = makespanSolution;
             int[] rep_mp = new int[rcount];
             int j, endtime;
@@ -1599,7 +1586,6 @@ namespace MSRCPSP
             lstdothi = new List<int>();
             int max_epoch = sothehe;
 
-            List<int> bestnest = new List<int>();
             double alpha = 0.1; // size of steps 
 
             int j, tmp;
@@ -1688,14 +1674,10 @@ namespace MSRCPSP
         public void Dynamic_GA()
         {
             int max_epoch = sothehe;
-            List<int> bestnest = new List<int>();
-            double alpha = 0.1; // size of steps 
 
-            int i = 0, j, tmp, k;
+            int i = 0, j, k;
             int sorted_ndx;
 
-            List<int>[] newnest;
-            Random rnd = new Random();
             sMakespanChange = "";
 
             for (sorted_ndx = 0; sorted_ndx < population.Length; sorted_ndx++)

@@ -21,7 +21,6 @@ namespace MSRCPSP
         private System.Windows.Forms.Button cmdWrite;
         private System.ComponentModel.IContainer components = null;
 
-        private System.Drawing.Graphics g;
         public frmVe()
         {
             //

@@ -12,7 +12,6 @@ namespace MSRCPSP
         private System.Windows.Forms.Label lbmp;
         private System.ComponentModel.IContainer components = null;
 
-        private System.Drawing.Graphics g;
         public frmVeDothi()
         {
             //
@@ -41,7 +40,6 @@ namespace MSRCPSP
             t = sch.lstdothi.Count / 5;
             int width = this.Width - 50; // Width of client area.
             int height = this.Height - 70; // Height of client area.
-            int lm = 20;
             int bm = height;
             int bkc = 5;
             int MpH = (ymax > bm) ? 2 : 1;
