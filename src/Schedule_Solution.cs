@@ -32,7 +32,7 @@ namespace MSRCPSP
         public int[] makespans;
         public int sothehe;
 
-        List<int> cathe123;
+        List<int> catheDefault;
         public double pa = 0.25;
         public double pa_number_differ;
         public double pa_global;
@@ -54,12 +54,12 @@ namespace MSRCPSP
 1, 3, 4, 2, 3, 0, 0, 3, 0, 4, 4, 2, 1, 1, 4, 0, 2, 4, 3, 4, 0, 2, 2, 0, 1, 4, 4, 3, 2, 2, 3, 1, 1, 1, 2, 0, 1, 3, 2, 0, 0, 2, 0, 4, 3, 1, 2, 2, 2, 3, 3, 4, 0, 0, 4, 3, 3, 0, 4, 4, 4, 0, 3, 0, 0, 0, 0, 0, 4, 0, 1, 0, 3, 1, 3, 1, 2, 0, 2, 1, 3, 0, 3, 2, 3, 1, 4, 4, 1, 2, 3, 2, 4, 4, 4, 2, 4, 0, 2, 4
             };
 
-            cathe123 = new List<int>(defaultCathe);
+            catheDefault = new List<int>(defaultCathe);
         }
 
         public void checkMp()
         {
-            getMakespanIndividual(cathe123);
+            getMakespanIndividual(catheDefault);
             sScheduleResourceTasks = ScheduleResourceTasks();
         }
         public Schedule(MSRCPSPIO ioData) : this()
@@ -707,15 +707,15 @@ namespace MSRCPSP
         {
             List<double> armpc = new List<double>();
             Random rnd = new Random();
-            double stepsizexxx = rnd.NextDouble();// np.random.random()
+            double stepsize = rnd.NextDouble();// np.random.random()
 
             double randno = new Random().NextDouble();
-            double status3xx = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
+            double discovered = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
 
             for (int j = 0; j < data.tasks.Count; j++)
             {
                 double epsilon = current_nest[j] - base_nest[j];
-                epsilon = alpha * status3xx * epsilon * stepsizexxx;
+                epsilon = alpha * discovered * epsilon * stepsize;
                 epsilon = current_nest[j] + epsilon;
                 armpc.Add(epsilon);
             }
@@ -882,11 +882,11 @@ namespace MSRCPSP
             List<int> kq;
             List<double> dochenh = ThangDoKhoangCach_Tru2PhuongAn(base_nest1, base_nest2);
 
-            double stepsizexxx = random.NextDouble();// np.random.random()
+            double stepsize = random.NextDouble();// np.random.random()
 
             double randno = random.NextDouble();
-            double status3xx = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
-            kq = ThangDoKhoangCach_TaoMoi(current_nest, dochenh, alpha * status3xx * stepsizexxx);
+            double discovered = (pa - randno) > 0 ? 1 : 0; // np.heaviside(truefalse, 0)
+            kq = ThangDoKhoangCach_TaoMoi(current_nest, dochenh, alpha * discovered * stepsize);
             return kq;
         }
 
@@ -1015,10 +1015,10 @@ namespace MSRCPSP
             List<double> dochenh = ThangDoBase_Tru2PhuongAn(base_nest1, base_nest2);
 
             Random rnd = new Random();
-            double stepsizexxx = rnd.NextDouble();// np.random.random()
+            double stepsize = rnd.NextDouble();// np.random.random()
 
             double tangdo = 1;
-            kq = ThangDoBase_TaoMoi(current_nest, dochenh, L * tangdo * stepsizexxx);
+            kq = ThangDoBase_TaoMoi(current_nest, dochenh, L * tangdo * stepsize);
             return kq;
         }
 
@@ -1610,17 +1610,17 @@ namespace MSRCPSP
                 j = -1;
                 for (int ii=0;ii< population.Length;ii++)
                 {
-                    int tong;
+                    int inest;
                     do
                     {
-                        tong = rnd.Next(1, population.Length) - 1;
-                    } while (tong == j);
-                    j = tong;
+                        inest = rnd.Next(1, population.Length) - 1;
+                    } while (inest == j);
+                    j = inest;
                     tmp = Dynamic_getMakespanIndividual(newnest[ii]);
-                    if (tmp < makespans[tong])
+                    if (tmp < makespans[inest])
                     {
-                        population[ tong] = newnest[ii];
-                        fitness[tong] = tmp;
+                        population[inest] = newnest[ii];
+                        fitness[inest] = tmp;
                     }
                 }
                

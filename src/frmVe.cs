@@ -17,7 +17,7 @@ namespace MSRCPSP
         private System.Windows.Forms.Button cmdmoveright;
         private System.Windows.Forms.TextBox txtridx;
         private System.Windows.Forms.Label label1;
-        private System.Windows.Forms.Button cmdMoveLest;
+        private System.Windows.Forms.Button cmdMoveLeft;
         private System.Windows.Forms.Button cmdWrite;
         private System.ComponentModel.IContainer components = null;
 
@@ -154,7 +154,7 @@ namespace MSRCPSP
             sch.New_MoveTask(false, ResourceIndex());
             this.Refresh();
         }
-        private void cmdMoveLest_Click(object sender, System.EventArgs e)
+        private void cmdMoveLeft_Click(object sender, System.EventArgs e)
         {
             sch.New_MoveTask(true, ResourceIndex());
             this.Refresh();
@@ -186,7 +186,7 @@ namespace MSRCPSP
             this.cmdmoveright = new System.Windows.Forms.Button();
             this.txtridx = new System.Windows.Forms.TextBox();
             this.label1 = new System.Windows.Forms.Label();
-            this.cmdMoveLest = new System.Windows.Forms.Button();
+            this.cmdMoveLeft = new System.Windows.Forms.Button();
             this.cmdWrite = new System.Windows.Forms.Button();
             this.SuspendLayout();
             // 
@@ -274,16 +274,16 @@ namespace MSRCPSP
             this.label1.TabIndex = 4;
             this.label1.Text = "R-IDX:";
             // 
-            // cmdMoveLest
+            // cmdMoveLeft
             // 
-            this.cmdMoveLest.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
-            this.cmdMoveLest.Location = new System.Drawing.Point(640, 3);
-            this.cmdMoveLest.Name = "cmdMoveLest";
-            this.cmdMoveLest.Size = new System.Drawing.Size(53, 23);
-            this.cmdMoveLest.TabIndex = 1;
-            this.cmdMoveLest.Text = "M.Left";
-            this.cmdMoveLest.UseVisualStyleBackColor = true;
-            this.cmdMoveLest.Click += new System.EventHandler(this.cmdMoveLest_Click);
+            this.cmdMoveLeft.Anchor = System.Windows.Forms.AnchorStyles.Top | System.Windows.Forms.AnchorStyles.Right;
+            this.cmdMoveLeft.Location = new System.Drawing.Point(640, 3);
+            this.cmdMoveLeft.Name = "cmdMoveLeft";
+            this.cmdMoveLeft.Size = new System.Drawing.Size(53, 23);
+            this.cmdMoveLeft.TabIndex = 1;
+            this.cmdMoveLeft.Text = "M.Left";
+            this.cmdMoveLeft.UseVisualStyleBackColor = true;
+            this.cmdMoveLeft.Click += new System.EventHandler(this.cmdMoveLeft_Click);
             // 
             // cmdWrite
             // 
@@ -306,7 +306,7 @@ namespace MSRCPSP
             this.Controls.Add(this.txtridx);
             this.Controls.Add(this.lbmp);
             this.Controls.Add(this.cmdWrite);
-            this.Controls.Add(this.cmdMoveLest);
+            this.Controls.Add(this.cmdMoveLeft);
             this.Controls.Add(this.cmdmoveright);
             this.Controls.Add(this.cmduutien);
             this.Controls.Add(this.cmdrotate);

@@ -77,7 +77,7 @@ namespace MSRCPSP
 
             }
         }
-        private void frmVe_Load(object sender, System.EventArgs e)
+        private void frmVeDothi_Load(object sender, System.EventArgs e)
         {
 
         }
@@ -102,7 +102,7 @@ namespace MSRCPSP
         private void cmdmoveright_Click(object sender, System.EventArgs e)
         {
         }
-        private void cmdMoveLest_Click(object sender, System.EventArgs e)
+        private void cmdMoveLeft_Click(object sender, System.EventArgs e)
         {
         }
         private void cmdWrite_Click(object sender, System.EventArgs e)
@@ -160,7 +160,7 @@ namespace MSRCPSP
             this.Name = "frmVeDothi";
             this.Text = "GRAPH";
             this.WindowState = System.Windows.Forms.FormWindowState.Maximized;
-            this.Load += new System.EventHandler(this.frmVe_Load);
+            this.Load += new System.EventHandler(this.frmVeDothi_Load);
             this.ResumeLayout(false);
             this.PerformLayout();
         }

@@ -107,7 +107,7 @@ namespace MSRCPSP.Tests
         {
             try
             {
-                frmCheck1Cathe f = PressInChartAndWriteOut("0 0 1 1", "2", "cmdMoveLest");
+                frmCheck1Cathe f = PressInChartAndWriteOut("0 0 1 1", "2", "cmdMoveLeft");
 
                 Assert.Equal("0 0 1 0", f.Controls["txtCathe"].Text);
                 string o = MainWindowTests.Output(f);
