@@ -124,7 +124,7 @@ namespace MSRCPSP
                     else
                     {
                         j = RandomBetween(0, data.tasks[i].resources.Count);
-                        System.Diagnostics.Debug.Write(" "+j);
+                        Debug.Write(" "+j);
                     }
                     population[p].Add(data.tasks[i].resources[j]);
                 }
@@ -178,14 +178,14 @@ namespace MSRCPSP
         double[] randn(int sampleSize)
         {
             double[] sample = new double[sampleSize];
-            MathNet.Numerics.Distributions.Normal dstr = new MathNet.Numerics.Distributions.Normal(random);
+            Normal dstr = new Normal(random);
             dstr.Samples(sample);
             return sample;
         }
 
         double randc(double location, double scale)
         {
-            MathNet.Numerics.Distributions.Cauchy dstr = new MathNet.Numerics.Distributions.Cauchy(location, scale);
+            Cauchy dstr = new Cauchy(location, scale);
             double kq = dstr.Sample();
             return kq;
         }

@@ -41,19 +41,15 @@ namespace MSRCPSP
         private void VeBieudo(System.Drawing.Graphics g)
         {
             if (sch == null) return;
-            int i = sch.rcount;
-            int j = sch.makespan;
             int x = 0, y;
             int x1, x2, y1;
             int st, et = 0, dt = 0;
             System.Drawing.Pen pRed = new System.Drawing.Pen(System.Drawing.Color.Red);
             System.Drawing.Pen pGreen = new System.Drawing.Pen(System.Drawing.Color.Green);
             System.Drawing.Pen pBlack = new System.Drawing.Pen(System.Drawing.Color.Black, 2f);
-            System.Drawing.Pen pPur = new System.Drawing.Pen(System.Drawing.Color.Blue);
 
             System.Drawing.Font myFont = new System.Drawing.Font("Arial", 10);
             System.Drawing.SolidBrush mySolidBrushb = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
-            System.Drawing.SolidBrush mySolidBrushW = new System.Drawing.SolidBrush(System.Drawing.Color.Azure);
             StringFormat sf = new StringFormat();
             sf.FormatFlags = StringFormatFlags.DisplayFormatControl;
             int width = this.Width - 50; // Width of client area.
@@ -63,12 +59,12 @@ namespace MSRCPSP
             int bm = height;
             int rm = lm + 50;
             int rmr = width;
-            int hs = (rmr - rm) / j;
+            int hs = (rmr - rm) / sch.makespan;
             if (hs < 2) hs = 2;
-            int h = (bm) / (i);
+            int h = (bm) / (sch.rcount);
             g.DrawLine(new Pen(Color.Red), new Point(rm, bm - 0), new Point(rm, 20));
             g.DrawLine(new Pen(Color.Gray), new Point(rmr, bm), new Point(rmr, 20));
-            for (int j1 = 1; j1 < j; j1++)
+            for (int j1 = 1; j1 < sch.makespan; j1++)
             {
                 if ((j1 % 50 == 0))
                 {
@@ -78,7 +74,7 @@ namespace MSRCPSP
                     g.DrawString(j1.ToString(), myFont, mySolidBrushb, x1, y - 10, sf);
                 }
             }
-            for (int IJ = 0; IJ < i; IJ++)
+            for (int IJ = 0; IJ < sch.rcount; IJ++)
             {
                 y = 30 + h * (IJ + 1);
                 x1 = lm;

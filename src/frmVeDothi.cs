@@ -33,26 +33,13 @@ namespace MSRCPSP
         {
             if (sch == null) return;
             int x, y;
-            int ymax, ymin;
-            ymax = sch.lstdothi.Max() + 50;
-            ymin = sch.lstdothi.Min();
-            int t = 0;
-            t = sch.lstdothi.Count / 5;
+            int ymax = sch.lstdothi.Max() + 50;
+            int t = sch.lstdothi.Count / 5;
             int width = this.Width - 50; // Width of client area.
             int height = this.Height - 70; // Height of client area.
             int bm = height;
             int bkc = 5;
             int MpH = (ymax > bm) ? 2 : 1;
-            System.Drawing.Pen pRed = new System.Drawing.Pen(System.Drawing.Color.Red);
-            System.Drawing.Pen pGreen = new System.Drawing.Pen(System.Drawing.Color.Green);
-            System.Drawing.Pen pBlack = new System.Drawing.Pen(System.Drawing.Color.Black, 2f);
-            System.Drawing.Pen pPur = new System.Drawing.Pen(System.Drawing.Color.Blue);
-
-            System.Drawing.Font myFont = new System.Drawing.Font("Arial", 10);
-            System.Drawing.SolidBrush mySolidBrushb = new System.Drawing.SolidBrush(System.Drawing.Color.Black);
-            System.Drawing.SolidBrush mySolidBrushW = new System.Drawing.SolidBrush(System.Drawing.Color.Azure);
-            StringFormat sf = new StringFormat();
-            sf.FormatFlags = StringFormatFlags.DisplayFormatControl;
             int Sx = 10;
             int SY = 10;
 
